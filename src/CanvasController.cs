@@ -177,16 +177,12 @@ public class CanvasController : MonoSingleton<CanvasController>
             ManageScreens(_offlineRewardScreen);
         }
         // if tutorial is enabled... 
-        else if(MonoSingleton<AnalyticsEvents>.Instance.ABTestTutorialEnabled == true)
+        else if(MonoSingleton<AnalyticsEvents>.Instance.ABTestTutorialEnabled == true && MonoSingleton<PersistenceEngine>.Instance.FirstTime == 0)
         {
-            // On a first run with the tutorial test active, play starts straight away. Otherwise
-            // nothing changes in this branch.
-            if (MonoSingleton<PersistenceEngine>.Instance.FirstTime == 0)
-            {
-                ManageScreens(_gameplayScreen);
-                _gameController.StartGame();
-                IdleCheck.Enabled = false;
-            }
+            // On a first run with the tutorial test active, play starts straight away.
+            ManageScreens(_gameplayScreen);
+            _gameController.StartGame();
+            IdleCheck.Enabled = false;
         }
 
 
@@ -231,7 +227,7 @@ public class CanvasController : MonoSingleton<CanvasController>
 
     public void TransitionToGameOverScreen()
     {
-        ManageScreens(_raceCrashScreen);
+        ManageScreens(_continueScreen);
     }
 
     public void TransitionToRaceEndScreen()

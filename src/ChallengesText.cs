@@ -23,7 +23,7 @@ public class ChallengesText : MonoSingleton<ChallengesText>
     public void updateText() 
     {
         PopUP.SetActive(true);
-        if (currentItem.ItemType == StoreItem.Type.BackWheel || currentItem.ItemType == StoreItem.Type.Rider)
+        if (currentItem.ItemType == StoreItem.Type.Bike || currentItem.ItemType == StoreItem.Type.Rider)
         {
             spawned = Instantiate(currentSpawn, spawnPos);
 
@@ -42,7 +42,7 @@ public class ChallengesText : MonoSingleton<ChallengesText>
                 spawned.transform.localScale = spawned.transform.localScale * 42;
                 spawned.transform.localPosition = new Vector3(-2, 10, -100);
             }
-            else if (currentItem.ItemType == StoreItem.Type.BackWheel)
+            else if (currentItem.ItemType == StoreItem.Type.Bike)
             {
                 spawned.transform.localScale = spawned.transform.localScale * 42;
                 spawned.transform.localPosition = new Vector3(-2, 10, -100);

@@ -76,7 +76,7 @@ public class NotificationsController : MonoSingleton<NotificationsController> {
 			GameAnalytics.NewDesignEvent("Notification:OfflineEarning:" + PersistenceEngine.Instance.OfflineEarningsNotificationOpenCount);
 		} else {
 			PersistenceEngine.Instance.DailyRewardNotificationOpenCount += 1;
-			GameAnalytics.NewDesignEvent("Notification:OfflineEarning:" + PersistenceEngine.Instance.DailyRewardNotificationOpenCount);
+			GameAnalytics.NewDesignEvent("Notification:DailyReward:" + PersistenceEngine.Instance.DailyRewardNotificationOpenCount);
 		}
 	}
 

@@ -69,7 +69,8 @@ public class OfflineTimer : MenuController {
         {
             _gotRewardFromAd = false;
             _TwoXclaimButton.SetActive(false);
-            ExecuteReward(false);
+            ExecuteReward2(false);
+            PersistenceEngine.Instance.LastOnGame = DateTime.Now;
         }
     }
     #endregion

@@ -38,15 +38,14 @@ public class RaceCrashScreenController : MenuController {
     }
 
     /// <summary>
-    /// This pays double on every ad close, whether or not the reward callback fired or this screen
-    /// made the request.
+    /// Pays double on the ad close that follows this screen's own rewarded request.
     /// </summary>
     public void OnRewardedVideoClosed()
     {
-        ExecuteReward2(true);
         if (_gotRewardFromAd)
         {
             _gotRewardFromAd = false;
+            ExecuteReward2(true);
         }
     }
     #endregion

@@ -131,13 +131,10 @@ public class RaceEndScreenController : MenuController
 
     public void OnRewardedVideoClosed()
     {
-        // The doubled prize is paid whenever the video closes, whether or not the reward flag was
-        // set.
-        ExecuteReward2();
-
         if (_gotRewardFromAd)
         {
             _gotRewardFromAd = false;
+            ExecuteReward2();
         }
     }
 

@@ -132,12 +132,13 @@ public class ScoreController : MonoSingleton<ScoreController>
             frames = amountAdded;
         }
         int originalAmount = from;
-        // Only the local total advances; the label is never written.
         for (int x = 0;x < frames;x++)
         {
             originalAmount += amountPerFrame;
+            label.text = "$" + originalAmount;
             yield return null;
         }
+        label.text = "$" + to;
     }
 
     //As this coroutine does not require any outside input, simply call this method to start the coroutine

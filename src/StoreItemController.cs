@@ -217,8 +217,6 @@ public class StoreItemController : MonoBehaviour
         _shineEffect.FlashImage.SetActive(false);
         MonoSingleton<PersistenceEngine>.Instance.StoreItemUnlock(Item.ID);
 
-        // Uses _previewPrefabMesh, which no shown code assigns, so this depends on that field
-        // being set.
         Vector3 _originalScale = _previewPrefabMesh.transform.localScale;
         Vector3 _targetScale;
 
@@ -296,6 +294,7 @@ public class StoreItemController : MonoBehaviour
                 child.gameObject.layer = 5;
             }
             rider.transform.SetParent(transform, false);
+            _previewPrefabMesh = rider.GetComponentInChildren<MeshRenderer>();
             if (Item.ItemType == StoreItem.Type.Rider)
             {
                 // Both branches use the same factor. Item types other than Rider and Bike keep the

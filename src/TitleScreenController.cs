@@ -504,6 +504,7 @@ public class TitleScreenController : MenuController
         _shareSheet.Text = MonoSingleton<ScoreController>.Instance.CurrentScore.ToString() + " in #Tricks. My Level is " + MonoSingleton<PersistenceEngine>.Instance.Level.ToString();
 		_shareSheet.AttachScreenShot();
 		NPBinding.UI.SetPopoverPointAtLastTouchPosition();
+		NPBinding.Sharing.ShowView(_shareSheet, FinishedSharing);
         if (_expandableMenu.Opened)
             _expandableMenu.OnButtonPress();
         IdleCheck.ReportAction();

@@ -61,7 +61,7 @@ public class UnlockedPopUp : MenuController
         MonoSingleton<Conffetti>.Instance.spawnConffetti();
         Item = MonoSingleton<CanvasController>.Instance.Item;
         // Skins and riders get a spinning 3D model; every other type only shows its sprite.
-        if (Item.ItemType == StoreItem.Type.Skin || Item.ItemType == StoreItem.Type.Rider)
+        if (Item.ItemType == StoreItem.Type.Bike || Item.ItemType == StoreItem.Type.Rider)
         {
             currentSpawn = Item.Prefab;
             spawned = Instantiate(currentSpawn, spawnPos);
@@ -72,7 +72,7 @@ public class UnlockedPopUp : MenuController
             {
                 eachChild.gameObject.layer = 5;
             }
-            if (Item.ItemType == StoreItem.Type.Skin)
+            if (Item.ItemType == StoreItem.Type.Bike)
             {
                 // The UI canvas works in much larger units than the world, so the model is scaled
                 // by 42 and pulled to z = -100, in front of the panel.
@@ -101,12 +101,12 @@ public class UnlockedPopUp : MenuController
         }
         else if (Item.UnlockBy == StoreItem.Unlock.Flips)
         {
-            UnlockText.text = Item.Flips.ToString() + " lifetime flips ";
+            UnlockText.text = Item.Flips.ToString() + " flips in one race";
             currentSpawn = Item.Prefab;
         }
         else if (Item.UnlockBy == StoreItem.Unlock.OverallFlips)
         {
-            UnlockText.text = Item.OverallFlips.ToString() + " flips in one race";
+            UnlockText.text = Item.OverallFlips.ToString() + " lifetime flips";
             currentSpawn = Item.Prefab;
         }
         else if (Item.UnlockBy == StoreItem.Unlock.Score)
@@ -147,7 +147,7 @@ public class UnlockedPopUp : MenuController
     {
         MonoSingleton<CanvasController>.Instance.newPrize = false;
         MonoSingleton<CanvasController>.Instance.TransitionToTitleScreen();
-        if (Item.ItemType == StoreItem.Type.Skin)
+        if (Item.ItemType == StoreItem.Type.Bike)
         {
             // Only skins and riders can be equipped; other types are recorded nowhere here.
             MonoSingleton<PersistenceEngine>.Instance.ChosenItem = Item.Name;

@@ -1,0 +1,65 @@
+// Stand-in for DOTween's shortcut tweens on engine objects (DG.Tweening.ShortcutExtensions and UI module); not the library's code.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DG.Tweening
+{
+    public static class ShortcutExtensions
+    {
+        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        {
+            return To(target, () => target.localScale, v => target.localScale = v, endValue, duration);
+        }
+
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
+        {
+            return To(target, () => target.position, v => target.position = v, endValue, duration);
+        }
+
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
+        {
+            float start = 0f;
+            return new Tweener(target, duration, () => start = target.anchoredPosition.x, f =>
+            {
+                Vector2 p = target.anchoredPosition;
+                target.anchoredPosition = new Vector2(start + (endValue - start) * f, p.y);
+            });
+        }
+
+        public static Tweener DOColor(this Graphic target, Color endValue, float duration)
+        {
+            return To(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        public static Tweener DOColor(this Material target, Color endValue, float duration)
+        {
+            return To(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
+        {
+            float start = 0f;
+            return new Tweener(target, duration, () => start = target.color.a, f =>
+            {
+                Color c = target.color;
+                c.a = start + (endValue - start) * f;
+                target.color = c;
+            });
+        }
+
+        private static Tweener To(UnityEngine.Object target, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration)
+        {
+            Vector3 a = default(Vector3);
+            return new Tweener(target, duration, () => a = get(), f => set(new Vector3(
+                a.x + (end.x - a.x) * f, a.y + (end.y - a.y) * f, a.z + (end.z - a.z) * f)));
+        }
+
+        private static Tweener To(UnityEngine.Object target, Func<Color> get, Action<Color> set, Color end, float duration)
+        {
+            Color a = default(Color);
+            return new Tweener(target, duration, () => a = get(), f => set(new Color(
+                a.r + (end.r - a.r) * f, a.g + (end.g - a.g) * f, a.b + (end.b - a.b) * f, a.a + (end.a - a.a) * f)));
+        }
+    }
+}
