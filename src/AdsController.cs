@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Shows an interstitial whenever the app gets focus back, unless ads were removed or the focus
-/// was lost on purpose (a purchase, a visit to Instagram, a rewarded video).
+/// was lost on purpose (a purchase or a visit to Instagram).
 /// </summary>
 public class AdsController : MonoSingleton<AdsController>
 {

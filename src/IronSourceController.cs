@@ -27,8 +27,6 @@ public class IronSourceController : MonoSingleton<IronSourceController>
 
     private void ShowRewardedVideo(string placement)
     {
-        // The video takes the focus away; coming back from it must not show an interstitial.
-        MonoSingleton<AdsController>.Instance.OverrideFocusInterstitial = true;
         IronSource.Agent.showRewardedVideo(placement);
     }
 
@@ -59,7 +57,6 @@ public class IronSourceController : MonoSingleton<IronSourceController>
 
     public void ShowOfferwall()
     {
-        MonoSingleton<AdsController>.Instance.OverrideFocusInterstitial = true;
         IronSource.Agent.showOfferwall();
     }
 }

@@ -63,7 +63,7 @@ namespace UnityEngine
             set { transform.position = value; }
         }
 
-        // Applied to the velocity at once; Force and Acceleration act over one fixed step.
+        // Force and Acceleration act over one fixed step.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic)
@@ -71,22 +71,26 @@ namespace UnityEngine
                 return;
             }
             float dt = Time.fixedDeltaTime;
+            // As in the engine, forces wait for the next physics step: velocity read or set in
+            // FixedUpdate does not include them yet.
             switch (mode)
             {
                 case ForceMode.Force:
-                    velocity += force * (dt / mass);
+                    pending += force * (dt / mass);
                     break;
                 case ForceMode.Acceleration:
-                    velocity += force * dt;
+                    pending += force * dt;
                     break;
                 case ForceMode.Impulse:
-                    velocity += force / mass;
+                    pending += force / mass;
                     break;
                 default:
-                    velocity += force;
+                    pending += force;
                     break;
             }
         }
+
+        internal Vector3 pending;
 
         internal override void Attached()
         {
@@ -240,7 +244,8 @@ namespace UnityEngine
             {
                 var t = body.transform;
                 var own = body.go.components.OfType<BoxCollider>().FirstOrDefault(c => !c.isTrigger && !c.destroyed);
-                var v = body.velocity;
+                var v = body.velocity + body.pending;
+                body.pending = Vector3.zero;
                 if (body.useGravity)
                 {
                     v += gravity * dt;
