@@ -11,6 +11,8 @@ using Random = UnityEngine.Random;
 /// </summary>
 public class NotificationsController : MonoSingleton<NotificationsController> {
 	CrossPlatformNotification Event;
+	// The app opens from the notification scheduled before this launch replaced it.
+	string _launchOfflineID;
 	protected override void Awake()
 	{
 		base.Awake();
@@ -19,6 +21,7 @@ public class NotificationsController : MonoSingleton<NotificationsController> {
 		
 		// Cancel before scheduling so that every launch leaves at most one pending
 		// offline-earnings notification, using the ID saved from the previous launch.
+		_launchOfflineID = PersistenceEngine.Instance.OfflineEarningsLocalNotificationID;
 		UnscheduleOfflineEarningNotification();
 		ScheduleOfflineEarningNotification();
 		
@@ -69,9 +72,9 @@ public class NotificationsController : MonoSingleton<NotificationsController> {
 	}
 
 	void notificationEvent(){
-		// Any notification whose ID does not match the stored offline-earnings ID is counted as a
-		// daily-reward open.
-		if (PersistenceEngine.Instance.OfflineEarningsLocalNotificationID == Event.GetNotificationID()) {
+		// Any notification matching neither offline-earnings ID (this launch's or the one it
+		// replaced) is counted as a daily-reward open.
+		if (_launchOfflineID == Event.GetNotificationID() || PersistenceEngine.Instance.OfflineEarningsLocalNotificationID == Event.GetNotificationID()) {
 			PersistenceEngine.Instance.OfflineEarningsNotificationOpenCount += 1;
 			GameAnalytics.NewDesignEvent("Notification:OfflineEarning:" + PersistenceEngine.Instance.OfflineEarningsNotificationOpenCount);
 		} else {

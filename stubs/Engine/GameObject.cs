@@ -110,13 +110,10 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        // Depth first over this object and its children; inactive objects only when asked.
+        // Depth first over this object and its children; the object itself is always searched, as
+        // the engine does, and inactive children only when asked.
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            if (!includeInactive && !activeInHierarchy)
-            {
-                return default;
-            }
             var own = GetComponent<T>();
             if (own != null)
             {
@@ -124,6 +121,10 @@ namespace UnityEngine
             }
             foreach (var child in tr.children)
             {
+                if (!includeInactive && !child.go.activeInHierarchy)
+                {
+                    continue;
+                }
                 var found = child.go.GetComponentInChildren<T>(includeInactive);
                 if (found != null)
                 {
