@@ -24,6 +24,10 @@ public static class Program
             {
                 prefs = args[++i];
             }
+            else if (args[i] == "--seed" && i + 1 < args.Length)
+            {
+                Host.Seed(int.Parse(args[++i]));
+            }
             else if (args[i].Contains('='))
             {
                 var pair = args[i].Split('=', 2);
@@ -31,7 +35,7 @@ public static class Program
             }
             else
             {
-                Console.Error.WriteLine("usage: dotnet run --project example [--prefs FILE] [Key=true|false ...]");
+                Console.Error.WriteLine("usage: dotnet run --project example [--prefs FILE] [--seed N] [Key=true|false ...]");
                 return 2;
             }
         }
