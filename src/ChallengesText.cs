@@ -17,7 +17,7 @@ public class ChallengesText : MonoSingleton<ChallengesText>
     public Image _previewImage;
 
     /// <summary>
-    /// Opens the unlock popup. Riders and back wheels get a spinning 3D copy, and other item types
+    /// Opens the unlock popup. Riders and bikes get a spinning 3D copy, and other item types
     /// show their sprite instead.
     /// </summary>
     public void updateText() 

@@ -60,7 +60,7 @@ public class UnlockedPopUp : MenuController
         // line's ItemType check.
         MonoSingleton<Conffetti>.Instance.spawnConffetti();
         Item = MonoSingleton<CanvasController>.Instance.Item;
-        // Skins and riders get a spinning 3D model; every other type only shows its sprite.
+        // Bikes and riders get a spinning 3D model; every other type only shows its sprite.
         if (Item.ItemType == StoreItem.Type.Bike || Item.ItemType == StoreItem.Type.Rider)
         {
             currentSpawn = Item.Prefab;
@@ -149,7 +149,7 @@ public class UnlockedPopUp : MenuController
         MonoSingleton<CanvasController>.Instance.TransitionToTitleScreen();
         if (Item.ItemType == StoreItem.Type.Bike)
         {
-            // Only skins and riders can be equipped; other types are recorded nowhere here.
+            // Only bikes and riders can be equipped; other types are recorded nowhere here.
             MonoSingleton<PersistenceEngine>.Instance.ChosenItem = Item.Name;
         }
         if (Item.ItemType == StoreItem.Type.Rider)
