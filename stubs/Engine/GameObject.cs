@@ -57,11 +57,6 @@ namespace UnityEngine
             Engine.ActiveChanged(this, was);
         }
 
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         public Component GetComponent(Type type)
         {
             foreach (var c in components)
@@ -228,11 +223,6 @@ namespace UnityEngine
             return go.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public bool CompareTag(string tag)
-        {
-            return go.CompareTag(tag);
-        }
-
         // Called when the component joins an object (AddComponent or a copy by Instantiate).
         internal virtual void Attached()
         {
@@ -269,6 +259,5 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => _enabled && go.activeInHierarchy;
     }
 }

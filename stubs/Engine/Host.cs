@@ -112,7 +112,7 @@ namespace UnityEngine
             PlayerPrefs.Save();
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
-            Time.deltaTime = Time.unscaledDeltaTime = 0f;
+            Time.deltaTime = 0f;
             Input.Clear();
             Physics.Clear();
             Camera.cameras.Clear();
@@ -167,12 +167,9 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float time => (float)Engine.TimeNow;
-        public static float unscaledTime => (float)Engine.UnscaledTime;
-        public static int frameCount => Engine.FrameCount;
     }
 
     public enum TouchPhase
@@ -186,7 +183,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -216,12 +212,7 @@ namespace UnityEngine
             {
                 throw new ArgumentException("Index out of bounds.");
             }
-            return new Touch { fingerId = 0, phase = touch.Value };
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return held.Contains(key);
+            return new Touch { phase = touch.Value };
         }
 
         public static bool GetKeyDown(KeyCode key)

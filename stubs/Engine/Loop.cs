@@ -14,7 +14,7 @@ namespace UnityEngine
         internal static bool Started;
         internal static int ExceptionCount;
         internal static int FrameCount;
-        internal static double TimeNow, UnscaledTime;
+        internal static double TimeNow;
         static double fixedAccumulator;
         static bool remoteRaised;
         static readonly List<Component> pendingStarts = new List<Component>();
@@ -673,9 +673,7 @@ namespace UnityEngine
             const float unscaled = 1f / 60f;
             float dt = unscaled * Time.timeScale;
             TimeNow += dt;
-            UnscaledTime += unscaled;
             Time.deltaTime = dt;
-            Time.unscaledDeltaTime = unscaled;
             RunStarts();
             if (!remoteRaised)
             {
@@ -712,7 +710,7 @@ namespace UnityEngine
             Started = false;
             ExceptionCount = 0;
             FrameCount = 0;
-            TimeNow = UnscaledTime = fixedAccumulator = 0;
+            TimeNow = fixedAccumulator = 0;
             remoteRaised = false;
         }
     }

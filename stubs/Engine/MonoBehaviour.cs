@@ -21,19 +21,6 @@ namespace UnityEngine
             return Engine.Send(this, methodName) is IEnumerator routine ? Engine.StartCoroutine(this, routine) : null;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                Engine.StopCoroutines(this, routine);
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this, null);
-        }
-
         // Calls the named method after time seconds of scaled time.
         public void Invoke(string methodName, float time)
         {

@@ -18,11 +18,6 @@ namespace UnityEngine
             Console.WriteLine(message ?? "Null");
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("Warning: " + (message ?? "Null"));
-        }
-
         public static void LogError(object message)
         {
             Console.WriteLine("Error: " + (message ?? "Null"));
@@ -67,16 +62,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            values.Clear();
         }
 
         public static void Save()
@@ -182,16 +167,6 @@ namespace UnityEngine
         bool ownMaterial;
 
         public bool enabled { get; set; } = true;
-
-        public Material sharedMaterial
-        {
-            get { return shared; }
-            set
-            {
-                shared = value;
-                ownMaterial = false;
-            }
-        }
 
         // The first read gives this renderer its own copy of the shared material, as in the engine.
         public Material material

@@ -24,27 +24,14 @@ namespace UnityEngine.Purchasing
         public string id { get; private set; }
     }
 
-    public class ProductMetadata
-    {
-        // No store answers with a price here.
-        public decimal localizedPrice { get; internal set; }
-        public string isoCurrencyCode { get; internal set; }
-    }
-
     public class Product
     {
         internal Product(ProductDefinition definition)
         {
             this.definition = definition;
-            metadata = new ProductMetadata { isoCurrencyCode = "USD" };
-            availableToPurchase = true;
         }
 
         public ProductDefinition definition { get; private set; }
-        public ProductMetadata metadata { get; private set; }
-        public bool hasReceipt { get; internal set; }
-        public string transactionID { get; internal set; }
-        public bool availableToPurchase { get; private set; }
     }
 
     public class ProductCollection
@@ -139,7 +126,6 @@ namespace UnityEngine.Purchasing
     public class StoreStandIn : IStoreController, IExtensionProvider, IAppleExtensions
     {
         private static readonly HashSet<string> _paid = new HashSet<string>();
-        private static int _transactions;
 
         public static readonly List<string> Calls = new List<string>();
 
@@ -151,7 +137,6 @@ namespace UnityEngine.Purchasing
             Host.Reset += () =>
             {
                 _paid.Clear();
-                _transactions = 0;
                 Calls.Clear();
             };
         }
@@ -210,8 +195,6 @@ namespace UnityEngine.Purchasing
 
         private void Deliver(Product product)
         {
-            product.hasReceipt = true;
-            product.transactionID = "stand-in-" + (++_transactions);
             Host.Guard("IStoreListener.ProcessPurchase", () => _listener.ProcessPurchase(new PurchaseEventArgs(product)));
         }
 
