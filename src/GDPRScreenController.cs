@@ -9,9 +9,4 @@ public class GDPRScreenController : MonoBehaviour
     {
         gameObject.SetActive(true);
     }
-
-    public void ButtonClose()
-    {
-        gameObject.SetActive(false);
-    }
 }
