@@ -69,6 +69,7 @@ public class TitleScreenController : MenuController
         IronSourceEvents.onRewardedVideoAdClosedEvent += OnRewardedVideoClosed;
         IronSourceEvents.onRewardedVideoAdRewardedEvent += OnRewardReceived;
             IronSourceEvents.onOfferwallAdCreditedEvent += OfferwallAdCreditedEvent;
+        PersistenceEngine.OnCurrencyChange += UpdateDiamondsCounter;
 
         _highscore.text = MonoSingleton<PersistenceEngine>.Instance.HighScore.ToString();
 		_currency.text = "$" + MonoSingleton<PersistenceEngine>.Instance.Currency.ToString();
@@ -131,6 +132,7 @@ public class TitleScreenController : MenuController
         IronSourceEvents.onRewardedVideoAdClosedEvent -= OnRewardedVideoClosed;
         IronSourceEvents.onRewardedVideoAdRewardedEvent -= OnRewardReceived;
             IronSourceEvents.onOfferwallAdCreditedEvent -= OfferwallAdCreditedEvent;
+        PersistenceEngine.OnCurrencyChange -= UpdateDiamondsCounter;
     }
 
     private void OnRewardReceived(IronSourcePlacement placement)

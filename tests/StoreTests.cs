@@ -88,7 +88,7 @@ public class StoreTests : SceneTest
         Do("click TitleScreenController.ButtonPlus100RV", "wait 1");
         Assert.Equal((1100, "$1100"), (Save.Currency, Text("Canvas/TitleScreen/Currency")));
         Do("offerwall 250", "wait 1");
-        Assert.Equal(1350, Save.Currency);
+        Assert.Equal((1350, "$1350"), (Save.Currency, Text("Canvas/TitleScreen/Currency")));
 
         Do("click TitleScreenController.ButtonStore", "wait 1");
         Assert.Equal(("+$1000", "$1350"), (Text("Canvas/StoreScreen/VideoAmount"), Text("Canvas/StoreScreen/Currency")));
