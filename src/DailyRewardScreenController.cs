@@ -98,10 +98,8 @@ public class DailyRewardScreenController : MenuController
 
         foreach (StoreItem item in items)
         {
-            // An item the store has not saved yet is as locked as its asset says.
-            StoreItemData data;
-            bool locked = persistence.StoreItems.TryGetValue(item.ID, out data) ? data.Locked : item.Locked;
-            if (item.UnlockBy == StoreItem.Unlock.DailyReward && locked)
+            // StoreController saved an entry for every item when it woke.
+            if (item.UnlockBy == StoreItem.Unlock.DailyReward && persistence.StoreItems[item.ID].Locked)
             {
                 persistence.StoreItemUnlock(item.ID);
                 MonoSingleton<AnalyticsEvents>.Instance.UnlockEvent(item.Name);
