@@ -19,8 +19,7 @@ public class ContinueScreenController : MenuController
     bool _gotRewardFromAd = false;
 
     /// <summary>
-    /// The ad handlers are added each time the screen is enabled; no matching removal appears in
-    /// this class.
+    /// The ad handlers are added each time the screen is enabled and removed in OnDisable.
     /// </summary>
     protected override void OnEnable()
     {
@@ -41,6 +40,12 @@ public class ContinueScreenController : MenuController
 
         _soCloseImage.SetActive(true);
         _restarting = false;
+    }
+
+    private void OnDisable()
+    {
+        IronSourceEvents.onRewardedVideoAdClosedEvent -= OnRewardedVideoClosed;
+        IronSourceEvents.onRewardedVideoAdRewardedEvent -= OnRewardReceived;
     }
 
     void OnRewardReceived(IronSourcePlacement placement)

@@ -254,6 +254,8 @@ public class PlayerController : MonoBehaviour
 	private void ResetPlayer()
     {
         boost = false;
+        held = false;
+        boostTime = 0;
         inAir = false;
         upsideDown = false;
         smoke.SetActive(false);

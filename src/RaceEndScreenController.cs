@@ -170,6 +170,8 @@ public class RaceEndScreenController : MenuController
     private void ExecuteReward()
     {
         popUp.SetActive(false);
+        MonoSingleton<Challenges>.Instance.addScore();
+        MonoSingleton<Challenges>.Instance.unlockedPrizesCheck();
    
         switch (currentPos)
         {       
@@ -209,6 +211,8 @@ public class RaceEndScreenController : MenuController
     private void ExecuteReward2()
     {
         popUp.SetActive(false);
+        MonoSingleton<Challenges>.Instance.addScore();
+        MonoSingleton<Challenges>.Instance.unlockedPrizesCheck();
 
         switch (currentPos)
         {

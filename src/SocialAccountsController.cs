@@ -83,6 +83,7 @@ public class SocialAccountsController : MonoSingleton<SocialAccountsController>
 
         // The app scheme is tried first; if the app is missing, the player is still in the game
         // after the wait.
+        _leftApp = false;
         Application.OpenURL(mobileURLScheme);
 
         yield return new WaitForSeconds(1.0f);
@@ -103,8 +104,6 @@ public class SocialAccountsController : MonoSingleton<SocialAccountsController>
     {
         if (isPaused)
         {
-            // Any pause sets this, including ones not caused by a social link, so a later attempt
-            // could skip its web fallback.
             _leftApp = true;
         }
         else if(_externalAppCalled)

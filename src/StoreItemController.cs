@@ -144,13 +144,13 @@ public class StoreItemController : MonoBehaviour
 
     void ActionSelect()
     {
-        // Riders and all other item types are saved in separate slots, so choosing a bike keeps
-        // the chosen rider.
+        // Riders and bikes are saved in separate slots, so choosing a bike keeps the chosen rider;
+        // other item types are saved in neither.
         if (Item.ItemType == StoreItem.Type.Rider)
         {
             MonoSingleton<PersistenceEngine>.Instance.ChosenRider = Item.Name;
         }
-        else
+        else if (Item.ItemType == StoreItem.Type.Bike)
         {
             MonoSingleton<PersistenceEngine>.Instance.ChosenItem = Item.Name;
         }
@@ -199,8 +199,8 @@ public class StoreItemController : MonoBehaviour
 
     void ActionInstagram()
     {
-        // Subscribes on each tap, so repeated taps add the handler again. OnDisable removes one
-        // subscription.
+        // Removed before it is added, so repeated taps keep one subscription.
+        SocialAccountsController.OnAccountVisited -= AccountVisited;
         SocialAccountsController.OnAccountVisited += AccountVisited;
         MonoSingleton<SocialAccountsController>.Instance.OpenInstagram(string.Empty);
 
@@ -650,9 +650,7 @@ public class StoreItemController : MonoBehaviour
             }
             else if (Item.UnlockBy == StoreItem.Unlock.Wins)
             {
-
-                // The Wins branch, unlike the others, leaves currentSpawn unchanged, so it keeps
-                // whatever prefab was set before.
+                MonoSingleton<ChallengesText>.Instance.currentSpawn = Item.Prefab;
                 MonoSingleton<ChallengesText>.Instance.currentItem = Item;
 
                 MonoSingleton<ChallengesText>.Instance.taskText.text = Item.Wins + " lifetime Wins";

@@ -503,7 +503,7 @@ public class TitleScreenController : MenuController
 	public void ButtonShare()
 	{
 		ShareSheet _shareSheet	= new ShareSheet();
-        _shareSheet.Text = MonoSingleton<ScoreController>.Instance.CurrentScore.ToString() + " in #Tricks. My Level is " + MonoSingleton<PersistenceEngine>.Instance.Level.ToString();
+        _shareSheet.Text = MonoSingleton<ScoreController>.Instance.CurrentScore.ToString() + " in #Tricks. My Level is " + (MonoSingleton<PersistenceEngine>.Instance.Level + 1).ToString();
 		_shareSheet.AttachScreenShot();
 		NPBinding.UI.SetPopoverPointAtLastTouchPosition();
 		NPBinding.Sharing.ShowView(_shareSheet, FinishedSharing);

@@ -121,14 +121,19 @@ public class RaceTests : SceneTest
         Assert.Equal(1, Save.Level);
 
         int before = Save.Currency;
-        Do("video off", "click RaceEndScreenController.ButtonRewardVideo", "wait 1");
+        Do("release", "video off", "click RaceEndScreenController.ButtonRewardVideo", "wait 1");
         Assert.Equal(before, Save.Currency);
         Assert.True(Shown("RaceEndScreen"));
         Do("video on", "click RaceEndScreenController.ButtonRewardVideo", "wait 1");
         Assert.Equal(before + 240, Save.Currency);
+        Assert.Equal(12, Save.OverallScore);
         Assert.Equal("showRewardedVideo:DailyReward", IronSource.Calls.Last());
         Assert.True(Shown("PrizeScreen"));
         Assert.Equal("3 flips in one race", Text("Canvas/PrizeScreen/UnlockText"));
+
+        // The hold released on the race-end screen does not ride the next race.
+        Do("click UnlockedPopUp.closePopUp", "wait 1", "click TitleScreenController.ButtonStart", "wait 3");
+        Assert.Equal("  0 Mph", Text(Hud + "Speed"));
         NoScriptThrew();
     }
 
@@ -180,7 +185,7 @@ public class RaceTests : SceneTest
         Launch();
         ToTitle();
         RideAndCrash();
-        Do("wait 5");
+        Do("video off", "click ContinueScreenController.ButtonContinue", "wait 5");
         Assert.True(Shown("RaceCrashScreen"));
         Assert.Equal("DOuBLE $16", Text("Canvas/RaceCrashScreen/Double"));
         int before = Save.Currency;
@@ -191,6 +196,8 @@ public class RaceTests : SceneTest
         Assert.Equal(before + 16, Save.Currency);
         Assert.Equal(1, Save.OverallCrash);
         Assert.False(Shown("RaceCrashScreen"));
+        // The unanswered revive request does not revive the crashed race on a later video.
+        Assert.False(GameController.Instance.Playing);
         NoScriptThrew();
     }
 }

@@ -25,6 +25,11 @@ public class SceneryTests : SceneTest
         Assert.Equal(new[] { App }, Application.OpenedURLs);
         Assert.Equal(new[] { SocialAccount.Instagram }, visits);
         Assert.DoesNotContain("showInterstitial", IronSource.Calls);
+        // A pause that no link caused leaves the next link its web fallback.
+        Do("pause", "resume");
+        Application.OpenedURLs.Clear();
+        Do("click TitleScreenController.ButtonInstagram", "wait 1.1");
+        Assert.Equal(new[] { App, Web }, Application.OpenedURLs);
         NoScriptThrew();
     }
 
@@ -35,7 +40,7 @@ public class SceneryTests : SceneTest
         ToTitle();
         Save.Level = 3;
         Do("click TitleScreenController.ButtonShare");
-        Assert.Equal(new[] { "0 in #Tricks. My Level is 3" }, SharingService.Shown);
+        Assert.Equal(new[] { "0 in #Tricks. My Level is 4" }, SharingService.Shown);
         NoScriptThrew();
     }
 

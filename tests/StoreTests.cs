@@ -48,16 +48,21 @@ public class StoreTests : SceneTest
         Assert.Equal(("selectImage", false), (Action(video), Save.StoreItems["bike4"].Locked));
         Assert.Equal(3, IronSource.Calls.Count(c => c == "showRewardedVideo:ShopItemUnlock"));
 
-        Do("click StoreItemController#4.ButtonUse", "pause", "resume", "wait 1");
-        Assert.Equal(new[] { "instagram://user?username=tricks.game" }, Application.OpenedURLs);
+        Do("click StoreItemController#4.ButtonUse", "click StoreItemController#4.ButtonUse", "pause", "resume", "wait 1");
+        Assert.Equal("instagram://user?username=tricks.game", Application.OpenedURLs[0]);
         Assert.Equal(("Bike5", false), (Card("Bikes", 4).Item.Name, Save.StoreItems["bike5"].Locked));
+        Assert.Single(GameAnalytics.DesignEvents, "Unlock:Bike5");
 
         Do("click StoreItemController#8.ButtonUse");
         Assert.True(Shown("StoreScreen/ChallengePopUp"));
         Assert.Equal(("2 crashes total", "0/2"), (Text("Canvas/StoreScreen/ChallengePopUp/Task"), Text("Canvas/StoreScreen/ChallengePopUp/Progress")));
+        Do("click ChallengesText.closeText", "click StoreItemController#9.ButtonUse");
+        Assert.Equal(Card("Bikes", 9).Item.Prefab.name + "(Clone)", ChallengesText.Instance.spawned.name);
         Do("click ChallengesText.closeText", "click StoreItemController#1.ButtonUse", "wait 1");
         Assert.True(Shown("TitleScreen"));
         Assert.Equal(("Bike2", "Bike2(Clone)"), (Save.ChosenItem, Model()));
+        Do("click TitleScreenController.ButtonStore", "wait 1", "click StoreController.UpdateStore3", "click StoreItemController#0.ButtonUse", "wait 1");
+        Assert.Equal(("Level1", "Bike2"), (Card("Levels", 0).Item.Name, Save.ChosenItem));
         NoScriptThrew();
     }
 
