@@ -223,6 +223,13 @@ public class CanvasController : MonoSingleton<CanvasController>
         {
             TitleScreen.GetComponent<TitleScreenController>().TurnOnMask();
         }
+
+        // Played once for a finished levels-mode race, not again when the title reopens.
+        if (_gameController.Mode == GameMode.Levels && _gameController._raceOver)
+        {
+            _gameController._raceOver = false;
+            LevelCompleted();
+        }
     }
 
     public void TransitionToGameOverScreen()

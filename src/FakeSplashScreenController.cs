@@ -25,4 +25,9 @@ public class FakeSplashScreenController : MonoBehaviour
             OnClose();
         }
     }
+
+    public void ButtonClose()
+    {
+        gameObject.SetActive(false);
+    }
 }

@@ -27,14 +27,6 @@ public static class IdleCheck
         }
     }
 
-    /// <summary>
-    /// True once the check is on and no action came for Timeout seconds.
-    /// </summary>
-    public static bool IsIdle
-    {
-        get { return _enabled && Time.time - _lastAction >= Timeout; }
-    }
-
     public static void ReportAction()
     {
         _lastAction = Time.time;

@@ -39,8 +39,11 @@ public class SceneryTests : SceneTest
         Launch();
         ToTitle();
         Save.Level = 3;
-        Do("click TitleScreenController.ButtonShare");
+        Do("click ExpandableMenu.OnButtonPress", "wait 0.3");
+        Assert.True(Find("Canvas/TitleScreen/ExpandableMenu/ShareButton").activeSelf);
+        Do("click TitleScreenController.ButtonShare", "wait 0.3");
         Assert.Equal(new[] { "0 in #Tricks. My Level is 4" }, SharingService.Shown);
+        Assert.False(Find("Canvas/TitleScreen/ExpandableMenu/ShareButton").activeSelf);
         NoScriptThrew();
     }
 

@@ -147,6 +147,9 @@ public class StoreTests : SceneTest
         Assert.Equal(new[] { "selectImage", "unlockImage", "rewardedVideoImage", "instagramFollowImage", "dailyRewardImage", "unlockImage", "claimImage" },
             new[] { 0, 1, 3, 4, 5, 7, 8 }.Select(i => Action(Card("Bikes", i))));
         Assert.Equal(("claimImage", "claimImage"), (Action(Card("Riders", 2)), Action(Card("Riders", 7))));
+        // Only a card that can be claimed shines.
+        var (shine, still) = ((ShineAcross)Field(Card("Bikes", 8), "_shineEffect"), (ShineAcross)Field(Card("Bikes", 0), "_shineEffect"));
+        Assert.Equal((true, true, false, false), (shine.enabled, shine.ShineImage.activeSelf, still.enabled, still.ShineImage.activeSelf));
         Assert.True(Save.StoreItems["bike9"].Locked && Save.StoreItems["rider8"].Locked);
 
         Challenges.Instance.score = 500;
