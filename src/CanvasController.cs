@@ -91,9 +91,7 @@ public class CanvasController : MonoSingleton<CanvasController>
         _dailyRewardScreen = _dailyRewardScreenController.gameObject;
         _offlineRewardScreen = _OfflineRewardScreenController.gameObject;
         _dailyRewardScreen.SetActive(false);
-        // The offline reward screen is never deactivated here, so its initial active state comes
-        // from the scene.
-        _dailyRewardScreen.SetActive(false);
+        _offlineRewardScreen.SetActive(false);
 
         _raceEndScreen = _raceEndScreenController.gameObject;
         _raceEndScreen.SetActive(false);

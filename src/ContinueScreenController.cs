@@ -74,9 +74,10 @@ public class ContinueScreenController : MenuController
 
         _timerImage.fillAmount = _currentTimer / _reviveSeconds;
 
-        // Once expired, this check repeats every frame until Disable deactivates the screen.
-        if(_currentTimer <= 0)
+        // Once expired, _restarting keeps the pop-out and the crash-screen transition to one.
+        if(_currentTimer <= 0 && !_restarting)
         {
+            _restarting = true;
             MonoSingleton<CanvasController>.Instance.TitleScreen.ShouldAutoPopLevelsBox = true;
 
             Disable(() => MonoSingleton<CanvasController>.Instance.TransitionToRaceCrashScreen());

@@ -306,9 +306,8 @@ public class PlayerController : MonoBehaviour
 
 	void dead()
 	{
-        // Quaternion x/y/z are not Euler angles, so these sums only nudge the fixed crash pose by
-        // small offsets.
-        targetAngle = Quaternion.Euler(transform.rotation.x + 6.099f, transform.rotation.y + -35.179f, transform.rotation.z + -78.773f);
+        // The crash pose is offset from the bike's own orientation.
+        targetAngle = Quaternion.Euler(transform.eulerAngles.x + 6.099f, transform.eulerAngles.y + -35.179f, transform.eulerAngles.z + -78.773f);
 
         Crash = true;
         smoke.SetActive(true);

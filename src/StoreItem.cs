@@ -58,8 +58,9 @@ public class StoreItem : ScriptableObject, IComparable
 		StoreItem otherItem = (StoreItem)obj;
 
 		// Items that both unlock by Wins sort by win count, and Currency items sort by price.
-		// Items that unlock by None sort before all others. Any other pair of different unlock
-		// kinds compares as equal.
+		// Items that unlock by None sort before all others, then Currency items, then the other
+		// kinds, which compare as equal to each other, and Wins items last, so the order holds
+		// across kinds.
 		if (UnlockBy == Unlock.Wins && otherItem.UnlockBy == Unlock.Wins)
 		{
 			if (Wins < otherItem.Wins)
@@ -96,6 +97,14 @@ public class StoreItem : ScriptableObject, IComparable
 			return -1;
 		}
 		else if (otherItem.UnlockBy == Unlock.None)
+		{
+			return 1;
+		}
+		else if (UnlockBy == Unlock.Currency || otherItem.UnlockBy == Unlock.Wins)
+		{
+			return -1;
+		}
+		else if (otherItem.UnlockBy == Unlock.Currency || UnlockBy == Unlock.Wins)
 		{
 			return 1;
 		}

@@ -83,9 +83,11 @@ public class StoreItemController : MonoBehaviour
     /// <summary>
     /// The reward is applied on close rather than on the reward event, and only for the shop-unlock
     /// placement. A reward from another placement is dropped, although the flag is still reset.
+    /// The close also ends this card's request, so a video closed before its reward leaves none.
     /// </summary>
     void OnRewardedVideoClosed()
     {
+        _calledForRV = false;
         if (_gotRewardFromAd)
         {
             _gotRewardFromAd = false;

@@ -128,9 +128,8 @@ public class StoreScreenController : MenuController
         if (x > label)
         {
             float delay = 0.5f;
-            // Counts up from the balance before the last grant, which relies on _rewardAsked
-            // holding the amount just added.
-            int from = MonoSingleton<PersistenceEngine>.Instance.Currency - _rewardAsked;
+            // Counts up from the balance the label showed before this change.
+            int from = label;
             int to = MonoSingleton<PersistenceEngine>.Instance.Currency;
             MonoSingleton<ScoreController>.Instance.AnimateLabelCount(from, to, _currencyLabel, delay);
             MonoSingleton<CanvasController>.Instance.CurrencyAnimation.Animate(delay);

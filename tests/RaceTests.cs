@@ -4,6 +4,17 @@ using Xunit;
 
 public class RaceTests : SceneTest
 {
+    /// <summary>Counts how often its object is enabled.</summary>
+    class Enables : MonoBehaviour
+    {
+        public int Count;
+
+        void OnEnable()
+        {
+            Count++;
+        }
+    }
+
     const string Hud = "Canvas/GameplayScreen/GameplayUI/";
 
     /// <summary>From the title: starts a race and holds from the first frame of play (t 2.3).</summary>
@@ -185,8 +196,11 @@ public class RaceTests : SceneTest
         Launch();
         ToTitle();
         RideAndCrash();
+        var opened = Find("Canvas/RaceCrashScreen").AddComponent<Enables>();
         Do("video off", "click ContinueScreenController.ButtonContinue", "wait 5");
         Assert.True(Shown("RaceCrashScreen"));
+        // The expired countdown opens the crash screen once.
+        Assert.Equal(1, opened.Count);
         Assert.Equal("DOuBLE $16", Text("Canvas/RaceCrashScreen/Double"));
         int before = Save.Currency;
         Do("video off", "click RaceCrashScreenController.ButtonRewardVideo", "wait 1");

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using VoxelBusters.NativePlugins;
 using Xunit;
 
@@ -82,6 +83,17 @@ public class RewardTests : SceneTest
         Assert.Equal(118, Save.Currency);
         Assert.True(Shown("TitleScreen"));
         Relaunch();
+        Assert.False(Shown("OfflineRewardScreen"));
+
+        // A scene that starts with the offline screen active opens the daily reward alone.
+        Save.LastOnGame = DateTime.Now.AddHours(-3.5);
+        Save.DailyRewardLastClaim = DateTime.Now.AddDays(-1);
+        Host.EndScene();
+        GameScene.Build();
+        Offline.gameObject.SetActive(true);
+        Host.StartScene();
+        Host.Run(1);
+        Assert.True(Shown("DailyRewardScreen"));
         Assert.False(Shown("OfflineRewardScreen"));
         NoScriptThrew();
     }

@@ -122,12 +122,14 @@ public class StoreTests : SceneTest
     {
         StoreItem none = Item(StoreItem.Unlock.None), cheap = Item(StoreItem.Unlock.Currency, 500), dear = Item(StoreItem.Unlock.Currency, 2000);
         StoreItem few = Item(StoreItem.Unlock.Wins, 3), many = Item(StoreItem.Unlock.Wins, 5);
-        Assert.Equal(new[] { -1, 1, -1, 1, 0, -1, 1, 0, 0 }, new[] { none.CompareTo(cheap), cheap.CompareTo(none), cheap.CompareTo(dear),
+        Assert.Equal(new[] { -1, 1, -1, 1, 0, -1, 1, 1, 0 }, new[] { none.CompareTo(cheap), cheap.CompareTo(none), cheap.CompareTo(dear),
             dear.CompareTo(cheap), cheap.CompareTo(Item(StoreItem.Unlock.Currency, 500)), few.CompareTo(many), many.CompareTo(few),
             few.CompareTo(cheap), few.CompareTo(Item(StoreItem.Unlock.Wins, 3)) });
-        var items = new[] { dear, none, cheap };
+        // Another kind between the priced items keeps them in price order, and Wins items last.
+        StoreItem video = Item(StoreItem.Unlock.RewardedAds);
+        var items = new[] { many, dear, video, none, cheap };
         System.Array.Sort(items);
-        Assert.Equal(new[] { none, cheap, dear }, items);
+        Assert.Equal(new[] { none, cheap, dear, video, many }, items);
         Launch();
         Assert.Equal(StoreController.Instance.Items.Select(i => i.Name), Enumerable.Range(0, 10).Select(i => Card("Bikes", i).Item.Name));
         Assert.Equal("Bike1", StoreController.Instance.Items[0].Name);
