@@ -37,7 +37,7 @@ public class AIBike : MonoBehaviour
 
     private float aiDifficultyModifier;
 
-    private float pepe;
+    private float maxSpeedModifier;
     
 
     private void OnEnable()
@@ -104,16 +104,12 @@ public class AIBike : MonoBehaviour
     private void Update()
     {
         RaycastHit hit;
-        // Our default target position is the objects's start position
-        Vector3 targetPosition = objectToMove.position;
 
         // Trying to find surface
         if (Physics.Raycast(gameObject.transform.position, -Vector3.up, out hit))
         {
-            // If we have found one, it'll be our new target, slightly raised above the ground
-            targetPosition = hit.point + Vector3.up * 0.1f;
-            // Only the normal is used later, as the up direction the bike tilts toward. With no
-            // hit, the last normal is kept.
+            // The normal is the up direction the bike tilts toward. With no hit, the last normal
+            // is kept.
             toUpPos = hit.normal;
         }
     }
@@ -169,14 +165,14 @@ public class AIBike : MonoBehaviour
         }
 
         // Speed cap with update
-        Vector3 playerVelocity = rb.velocity;
+        Vector3 velocity = rb.velocity;
         // The cap holds even when dead or not playing, and it clamps only z. With CurrSpeed 10 and
-        // pepe 1.0 the cap is 75. Until AIDifficulty has run, pepe is 0.
-        float playerMaxSpeed = ((65 + MonoSingleton<UpgradeManager>.Instance.CurrSpeed) * pepe);
-        if (rb.velocity.z > playerMaxSpeed)
+        // maxSpeedModifier 1.0 the cap is 75. Until AIDifficulty has run, maxSpeedModifier is 0.
+        float maxSpeed = ((65 + MonoSingleton<UpgradeManager>.Instance.CurrSpeed) * maxSpeedModifier);
+        if (rb.velocity.z > maxSpeed)
         {
-            playerVelocity.z = playerMaxSpeed;
-            rb.velocity = playerVelocity;
+            velocity.z = maxSpeed;
+            rb.velocity = velocity;
         }
     }
 
@@ -207,10 +203,10 @@ public class AIBike : MonoBehaviour
         if(PersistenceEngine.Instance.RacesWithoutUpgradingBike > 0)
             aiDifficultyModifier = Mathf.Min(1f + (PersistenceEngine.Instance.RacesWithoutUpgradingBike * 0.05f), 1.38f);
 
-        // speed and pepe take separate random factors from 0.8 to 1.05, each times the modifier. A
-        // factor of 1.0, modifier 1.2 and CurrSpeed 10 give speed 12 and boost 18.
+        // speed and maxSpeedModifier take separate random factors from 0.8 to 1.05, each times the
+        // modifier. A factor of 1.0, modifier 1.2 and CurrSpeed 10 give speed 12 and boost 18.
         speed = MonoSingleton<UpgradeManager>.Instance.CurrSpeed * (Random.Range(0.8f, 1.05f) * aiDifficultyModifier);
-        pepe = Random.Range(0.8f, 1.05f) * aiDifficultyModifier;
+        maxSpeedModifier = Random.Range(0.8f, 1.05f) * aiDifficultyModifier;
 
         boost = speed * 1.5f;
     }

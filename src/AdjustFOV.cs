@@ -11,18 +11,17 @@ public class AdjustFOV : MonoBehaviour
 	{
 		// Keeps the reference horizontal view of 1242x2208 at 39° vertical. For example, a
 		// 1080x2160 screen gets about 43.4°.
-		float currentAspect = (float)Screen.width / (float)Screen.height;
-		float referenceAspect = (float)_referenceScreenWidth / (float)_referenceScreenHeight;
+		float currentAspect = (float)Screen.width / Screen.height;
+		float referenceAspect = (float)_referenceScreenWidth / _referenceScreenHeight;
 
 		if (currentAspect != referenceAspect)
 		{
 			float FOVRadians = _referenceScreenFOV * Mathf.Deg2Rad;
 
-			float halfWidth = 2.0f * Mathf.Atan(	Mathf.Tan (FOVRadians/2.0f) * referenceAspect );
-			FOVRadians = 2.0f * Mathf.Atan(				Mathf.Tan (halfWidth/2.0f) / currentAspect );
+			float horizontalFOV = 2.0f * Mathf.Atan(	Mathf.Tan (FOVRadians/2.0f) * referenceAspect );
+			FOVRadians = 2.0f * Mathf.Atan(				Mathf.Tan (horizontalFOV/2.0f) / currentAspect );
 
-			// This converts radians to degrees.
-			Camera.main.fieldOfView = FOVRadians * 57.29578f;
+			Camera.main.fieldOfView = FOVRadians * Mathf.Rad2Deg;
 		}
 	}
 }

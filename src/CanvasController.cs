@@ -219,7 +219,7 @@ public class CanvasController : MonoSingleton<CanvasController>
 
         if (MonoSingleton<AnalyticsEvents>.Instance.ABTestTutorialEnabled == true)
         {
-            TitleScreen.GetComponent<TitleScreenController>().TurnOnMask();
+            TitleScreen.TurnOnMask();
         }
 
         // Played once for a finished levels-mode race, not again when the title reopens.

@@ -17,7 +17,7 @@ public class NotificationsController : MonoSingleton<NotificationsController> {
 	{
 		base.Awake();
 		
-		NPBinding.NotificationService.RegisterNotificationTypes ((NotificationType) (NotificationType.Alert | NotificationType.Badge | NotificationType.Sound));
+		NPBinding.NotificationService.RegisterNotificationTypes (NotificationType.Alert | NotificationType.Badge | NotificationType.Sound);
 		
 		// Cancel before scheduling so that every launch leaves at most one pending
 		// offline-earnings notification, using the ID saved from the previous launch.
@@ -170,7 +170,7 @@ public class NotificationsController : MonoSingleton<NotificationsController> {
 		// Integer division truncates to whole hours, so 65.5 hours counts as 65. The amount shown
 		// is CurrOfflines times those hours.
 		int hoursOffline = secToNextReward  / 60 /60;
-		int offlineEarnings = (int)Math.Ceiling((double)UpgradeManager.Instance.CurrOfflines * hoursOffline);
+		int offlineEarnings = UpgradeManager.Instance.CurrOfflines * hoursOffline;
 
 		string msgText =  "Your Earnings are now available! Come and collect your $ " + offlineEarnings + "!";
 		CrossPlatformNotification notification = CreateNotification (secToNextReward,eNotificationRepeatInterval.NONE,msgText);

@@ -391,7 +391,7 @@ public class PlayerController : MonoBehaviour
                         // not cause.
                         if (MonoSingleton<PersistenceEngine>.Instance.FirstTime2 == 0 && MonoSingleton<PersistenceEngine>.Instance.FirstTime == 0 && Time.timeScale == 0)
                         {
-                            MonoSingleton<CanvasController>.Instance._gameplayScreen.gameObject.GetComponent<GameplayScreenManager>().turnTUTOff();
+                            MonoSingleton<CanvasController>.Instance._gameplayScreen.GetComponent<GameplayScreenManager>().turnTUTOff();
                             Time.timeScale = 1;
                             pasued = false;
                             gameplayUI.SetActive(true);
@@ -399,7 +399,7 @@ public class PlayerController : MonoBehaviour
                         }
                         if (MonoSingleton<PersistenceEngine>.Instance.FirstTime2 == 0 && MonoSingleton<PersistenceEngine>.Instance.FirstTime == 1 && Time.timeScale == 0)
                         {
-                            MonoSingleton<CanvasController>.Instance._gameplayScreen.gameObject.GetComponent<GameplayScreenManager>().turnTUT2Off();
+                            MonoSingleton<CanvasController>.Instance._gameplayScreen.GetComponent<GameplayScreenManager>().turnTUT2Off();
                             Time.timeScale = 1;
                             pasued = false;
                             gameplayUI.SetActive(true);
@@ -411,7 +411,7 @@ public class PlayerController : MonoBehaviour
                 {
                     if (MonoSingleton<PersistenceEngine>.Instance.FirstTime2 == 0 && MonoSingleton<PersistenceEngine>.Instance.FirstTime == 0 && Time.timeScale == 0)
                     {
-                        MonoSingleton<CanvasController>.Instance._gameplayScreen.gameObject.GetComponent<GameplayScreenManager>().turnTUTOff();
+                        MonoSingleton<CanvasController>.Instance._gameplayScreen.GetComponent<GameplayScreenManager>().turnTUTOff();
                         Time.timeScale = 1;
                         pasued = false;
                         // Space also sets held, so the tap that closes the tutorial starts
@@ -422,7 +422,7 @@ public class PlayerController : MonoBehaviour
                     }
                     if (MonoSingleton<PersistenceEngine>.Instance.FirstTime2 == 0 && MonoSingleton<PersistenceEngine>.Instance.FirstTime == 1 && Time.timeScale == 0)
                     {
-                        MonoSingleton<CanvasController>.Instance._gameplayScreen.gameObject.GetComponent<GameplayScreenManager>().turnTUT2Off();
+                        MonoSingleton<CanvasController>.Instance._gameplayScreen.GetComponent<GameplayScreenManager>().turnTUT2Off();
                         Time.timeScale = 1;
                         pasued = false;
                         held = true;
@@ -451,12 +451,9 @@ public class PlayerController : MonoBehaviour
             
         }
         RaycastHit hit;
-        Vector3 pos = objectToMove.position;
         if (Physics.Raycast(gameObject.transform.position, -Vector3.up, out hit))
         {
-            // pos is never used afterwards; only the surface normal is stored, for ground
-            // alignment in FixedUpdate.
-            pos = hit.point + Vector3.up * 0.1f;
+            // Only the surface normal is stored, for ground alignment in FixedUpdate.
             toUpPos = hit.normal;
         }
     }
@@ -472,9 +469,9 @@ public class PlayerController : MonoBehaviour
             
             // Distance per physics step scaled by 100; with the default 0.02 s step, moving 0.3
             // units shows 30 Mph.
-            float ss = (transform.position - lastPosition).magnitude;
+            float stepDistance = (transform.position - lastPosition).magnitude;
 			lastPosition = transform.position;
-			speedT.text = "  " + Mathf.RoundToInt(ss * 100) + " Mph";
+			speedT.text = "  " + Mathf.RoundToInt(stepDistance * 100) + " Mph";
             if (!inAir)
 			{
                 if (held)
@@ -531,7 +528,7 @@ public class PlayerController : MonoBehaviour
                         held = false;
                         Debug.Log("PAUSED TUT 2");
                         Time.timeScale = 0;
-                        MonoSingleton<CanvasController>.Instance._gameplayScreen.gameObject.GetComponent<GameplayScreenManager>().turnTUT2On();
+                        MonoSingleton<CanvasController>.Instance._gameplayScreen.GetComponent<GameplayScreenManager>().turnTUT2On();
                         gameplayUI.SetActive(false);
                         return;
                     }
@@ -596,10 +593,10 @@ public class PlayerController : MonoBehaviour
 
             Vector3 velocity = rb.velocity;
             // The forward speed cap grows with the upgrade: CurrSpeed 10 caps velocity.z at 75.
-            float end = 65 + MonoSingleton<UpgradeManager>.Instance.CurrSpeed;
-            if (rb.velocity.z > end)
+            float maxSpeed = 65 + MonoSingleton<UpgradeManager>.Instance.CurrSpeed;
+            if (rb.velocity.z > maxSpeed)
             {
-                velocity.z = end;
+                velocity.z = maxSpeed;
                 rb.velocity = velocity;
             }   
             

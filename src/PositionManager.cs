@@ -14,14 +14,14 @@ public class PositionManager : MonoSingleton<PositionManager> {
     /// must have filled those eight racers first.
     /// </summary>
     public void RaceStart() {
-        int arrayLenght = 0;
+        int slot = 0;
         int ArrayTotal = 9;
         racersPos = new GameObject[ArrayTotal];
-        for (; arrayLenght < ArrayTotal; arrayLenght++) {
-            if (arrayLenght == 0) {
-                racersPos[arrayLenght] = Player;
+        for (; slot < ArrayTotal; slot++) {
+            if (slot == 0) {
+                racersPos[slot] = Player;
             } else {
-                racersPos[arrayLenght] = RacersManager.Instance.SpawnedRacer[arrayLenght - 1];
+                racersPos[slot] = RacersManager.Instance.SpawnedRacer[slot - 1];
             }
         }
 

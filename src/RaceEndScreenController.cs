@@ -75,10 +75,10 @@ public class RaceEndScreenController : MenuController
         // Overwrites the random entry at the player's place after the loop, so this row always
         // reads "You".
         leaderboardObjects[currentPos - 1].GetComponent<LeaderboardPosInfo>().name.text = "You";
-        leaderboardObjects[currentPos - 1].gameObject.AddComponent<ScaleRotateEffect>();
-        leaderboardObjects[currentPos - 1].gameObject.GetComponent<ScaleRotateEffect>()._scalePct = 0.1f;
-        leaderboardObjects[currentPos - 1].gameObject.GetComponent<ScaleRotateEffect>()._scaleDuration = 0.5f;
-        leaderboardObjects[currentPos - 1].gameObject.GetComponent<ScaleRotateEffect>()._scaleInterval = 1f;
+        leaderboardObjects[currentPos - 1].AddComponent<ScaleRotateEffect>();
+        leaderboardObjects[currentPos - 1].GetComponent<ScaleRotateEffect>()._scalePct = 0.1f;
+        leaderboardObjects[currentPos - 1].GetComponent<ScaleRotateEffect>()._scaleDuration = 0.5f;
+        leaderboardObjects[currentPos - 1].GetComponent<ScaleRotateEffect>()._scaleInterval = 1f;
         leaderboardObjects[currentPos - 1].GetComponent<LeaderboardPosInfo>().score.text = "$" + MonoSingleton<RotationManager>.Instance.NewCoinsTotal + "";
         origionalCoins = MonoSingleton<RotationManager>.Instance.NewCoinsTotal;
 
@@ -195,8 +195,8 @@ public class RaceEndScreenController : MenuController
             OnRaceEnd.Invoke();
         }
 
-        Destroy(leaderboardObjects[currentPos - 1].gameObject.GetComponent<ScaleRotateEffect>());
-        leaderboardObjects[currentPos - 1].gameObject.GetComponent<ScaleRotateEffect>().Kill();
+        Destroy(leaderboardObjects[currentPos - 1].GetComponent<ScaleRotateEffect>());
+        leaderboardObjects[currentPos - 1].GetComponent<ScaleRotateEffect>().Kill();
  
         Disable(() =>
         {
@@ -233,8 +233,8 @@ public class RaceEndScreenController : MenuController
         }
 
 
-        Destroy(leaderboardObjects[currentPos - 1].gameObject.GetComponent<ScaleRotateEffect>());
-        leaderboardObjects[currentPos - 1].gameObject.GetComponent<ScaleRotateEffect>().Kill();
+        Destroy(leaderboardObjects[currentPos - 1].GetComponent<ScaleRotateEffect>());
+        leaderboardObjects[currentPos - 1].GetComponent<ScaleRotateEffect>().Kill();
 
         Disable(() =>
         {

@@ -23,18 +23,18 @@ public class RacersManager : MonoSingleton<RacersManager> {
         RaceEnd();
         int arrayTotal = 8;
         SpawnedRacer = new GameObject[arrayTotal];
-        int arrayLenght = 0;
-        int posYValue = 0;
-        for (; arrayLenght < arrayTotal;) {
+        int racerIndex = 0;
+        int spawnIndex = 0;
+        for (; racerIndex < arrayTotal;) {
             // Spawn points 0 to 8 are used in order, so SpawnPos needs at least 8 entries.
-            Vector3 spawnPos = SpawnPos[posYValue].transform.position;
+            Vector3 spawnPos = SpawnPos[spawnIndex].transform.position;
             var newRacer = RacerPrefab[Random.Range(0,RacerPrefab.Length)];
-            SpawnedRacer[arrayLenght] = Instantiate(newRacer, spawnPos, Quaternion.identity,LevelTransform);
-            arrayLenght++;
-            if(posYValue < 8) {
-                posYValue++;
+            SpawnedRacer[racerIndex] = Instantiate(newRacer, spawnPos, Quaternion.identity,LevelTransform);
+            racerIndex++;
+            if(spawnIndex < 8) {
+                spawnIndex++;
             } else {
-                posYValue = 1;
+                spawnIndex = 1;
             }
         }
         // PositionManager reads SpawnedRacer, so it has to be filled before this call.

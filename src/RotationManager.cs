@@ -18,7 +18,7 @@ public class RotationManager : MonoSingleton<RotationManager> {
     public int NewCoinsTotal = 0;
     private int coins;
 
-    private void Awake()
+    protected override void Awake()
     {
         base.Awake();
         scaleScript = tricksT.GetComponent<ScaleRotateEffect>();

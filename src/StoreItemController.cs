@@ -114,13 +114,13 @@ public class StoreItemController : MonoBehaviour
         {
             _flashImage.gameObject.SetActive(true);
             Color originalColor = _flashImage.color;
-            Color invisibleColor = originalColor;
-            // Alpha 1 makes the flash fully opaque despite the variable's name. Each half of the
-            // pulse takes 0.15 s of the 0.3 s total.
-            invisibleColor.a = 1;
+            Color opaqueColor = originalColor;
+            // Alpha 1 makes the flash fully opaque. Each half of the pulse takes 0.15 s of the
+            // 0.3 s total.
+            opaqueColor.a = 1;
             float flashDuration = 0.3f;
 
-            _flashImage.DOColor(invisibleColor, flashDuration / 2).OnComplete(() =>
+            _flashImage.DOColor(opaqueColor, flashDuration / 2).OnComplete(() =>
             {
                 _flashImage.DOColor(originalColor, flashDuration / 2).OnComplete(() =>
                 {
@@ -287,35 +287,35 @@ public class StoreItemController : MonoBehaviour
         if (Item.Prefab != null)
         {
             _previewImage.enabled = false;
-            GameObject rider = Instantiate(Item.Prefab);
+            GameObject preview = Instantiate(Item.Prefab);
             // Layer 5 is Unity's built-in UI layer. Only the root and its direct children are
             // moved; deeper descendants keep their own layer.
-            rider.layer = 5;
-            foreach (Transform child in rider.transform)
+            preview.layer = 5;
+            foreach (Transform child in preview.transform)
             {
                 child.gameObject.layer = 5;
             }
-            rider.transform.SetParent(transform, false);
-            _previewPrefabMesh = rider.GetComponentInChildren<MeshRenderer>();
+            preview.transform.SetParent(transform, false);
+            _previewPrefabMesh = preview.GetComponentInChildren<MeshRenderer>();
             if (Item.ItemType == StoreItem.Type.Rider)
             {
                 // Both branches use the same factor. Item types other than Rider and Bike keep the
                 // prefab's scale.
-                rider.transform.localScale = rider.transform.localScale * 36.1468f;
+                preview.transform.localScale = preview.transform.localScale * 36.1468f;
             }
             else if (Item.ItemType == StoreItem.Type.Bike)
             {
-                rider.transform.localScale = rider.transform.localScale * 36.1468f;
+                preview.transform.localScale = preview.transform.localScale * 36.1468f;
             }
 
             // Riders sit 20 units up and everything else 20 down, both 200 units toward the camera
             // in local space.
             if (Item.ItemType == StoreItem.Type.Rider)
-                rider.transform.localPosition = new Vector3(-2, 20f, -200f);
+                preview.transform.localPosition = new Vector3(-2, 20f, -200f);
             else
-                rider.transform.localPosition = new Vector3(-2, -20f, -200f);
+                preview.transform.localPosition = new Vector3(-2, -20f, -200f);
             // Keeps the 3D preview spinning around its Y axis.
-            Rotator _rotator = rider.AddComponent<Rotator>();
+            Rotator _rotator = preview.AddComponent<Rotator>();
             _rotator.SelectedAxis = Rotator.Axis.y;
             _rotator.Rotate = true;
         }

@@ -444,7 +444,7 @@ public class TitleScreenController : MenuController
 	public void ButtonRemoveAds()
 	{
         MonoSingleton<AdsController>.Instance.OverrideFocusInterstitial = true;
-        MonoSingleton<IAPController>.Instance.BuyItem(MonoSingleton<IAPController>.Instance.GetProduct("tricksremoveads"));
+        MonoSingleton<IAPController>.Instance.BuyItem(MonoSingleton<IAPController>.Instance.GetProduct(IAPController.RemoveAdsProductID));
 
         if (_expandableMenu.Opened)
             _expandableMenu.OnButtonPress();

@@ -137,7 +137,7 @@ public class TrackManager : MonoSingleton<TrackManager> {
             if (currentSegments.Count == 0) {
                 if (first) {
                     // The start piece is placed at z = -5.
-                    GameObject g = Instantiate(Curr_segs[0], new Vector3(0, 0, -5), Quaternion.identity) as GameObject;
+                    GameObject g = Instantiate(Curr_segs[0], new Vector3(0, 0, -5), Quaternion.identity);
                     g.transform.SetParent(transform);
                     currentSegments.Add(g);
                     SegOverallCount++;
@@ -164,23 +164,23 @@ public class TrackManager : MonoSingleton<TrackManager> {
             if (SegOverallCount < EndPos) {
                 // Random.Range with ints excludes the upper bound, so only pieces 3 and above are
                 // chosen. The array needs at least 4 entries.
-                g = Instantiate(Curr_segs[Random.Range(3, Curr_segs.Length)], p, Quaternion.identity) as GameObject;
+                g = Instantiate(Curr_segs[Random.Range(3, Curr_segs.Length)], p, Quaternion.identity);
                 g.transform.SetParent(transform);
                 currentSegments.Add(g);
             }
             if (SegOverallCount == EndPos) {
-                g = Instantiate(Curr_segs[1], p, Quaternion.identity) as GameObject;
+                g = Instantiate(Curr_segs[1], p, Quaternion.identity);
                 g.transform.SetParent(transform);
                 currentSegments.Add(g);
             }
 
             if (SegOverallCount > EndPos) {
-                g = Instantiate(Curr_segs[2], p, Quaternion.identity) as GameObject;
+                g = Instantiate(Curr_segs[2], p, Quaternion.identity);
                 g.transform.SetParent(transform);
                 currentSegments.Add(g);
             }
         } else {
-            g = Instantiate(Curr_segs[Random.Range(3, Curr_segs.Length)], Vector3.zero, Quaternion.identity) as GameObject;
+            g = Instantiate(Curr_segs[Random.Range(3, Curr_segs.Length)], Vector3.zero, Quaternion.identity);
             g.transform.SetParent(transform);
             currentSegments.Add(g);
         }

@@ -70,16 +70,12 @@ public class UpgradeManager: MonoSingleton<UpgradeManager>
     /// </summary>
     public int CheckPrice(int currentLevel)
     {
-        int c;
             if (currentLevel > 0)
                 {
                     int a = currentLevel * 50;           // 50 100 150
-                    int b = a + (a/10 * 3);                 // 65 130 195
-                    c = b;
-                    return c;
+                    return a + (a/10 * 3);                 // 65 130 195
                 }
-            c = 50;
-            return c;
+            return 50;
     }
 
     /// <summary>
@@ -92,21 +88,17 @@ public class UpgradeManager: MonoSingleton<UpgradeManager>
         {
             if (purchasedAmount > 0)
             {
-                int a = ((purchasedAmount + 1) * 2);      // 2     4     6
-                return a;
+                return ((purchasedAmount + 1) * 2);      // 2     4     6
             }
-            int b = 2;
-            return b;
+            return 2;
         }
         if (booster == 1)         // bounty
         {
             if (purchasedAmount > 0)
             {
-                int a = ((purchasedAmount + 1) * 2);       //  4     6    8 
-                return a;
+                return ((purchasedAmount + 1) * 2);       //  4     6    8 
             }
-            int b = 2;
-            return b;
+            return 2;
         }
         return 0;
     }
@@ -121,21 +113,17 @@ public class UpgradeManager: MonoSingleton<UpgradeManager>
             {
                 if (purchasedAmount > 0)
                 {
-                    float a = (purchasedAmount * 0.01f ) * 2;
-                    return a + 2f;
+                    return (purchasedAmount * 0.01f ) * 2 + 2f;
                 }
-                float b = 2;
-                return b;
+                return 2f;
             }
             if (booster == 1)         // bounty
             {
                 if (purchasedAmount > 0)
                 {
-                    float a = (purchasedAmount * 0.01f ) + 0.1f;
-                    return a;
+                    return (purchasedAmount * 0.01f ) + 0.1f;
                 }
-                float b = 0.1f;
-                return b;
+                return 0.1f;
             }
             return 0;
         }

@@ -49,7 +49,7 @@ public class RaceRulesTests : SceneTest
             {
                 Assert.Equal(modifier, (float)Field(ai, "aiDifficultyModifier"), 4);
                 Assert.InRange((float)Field(ai, "speed"), speed * 0.8f * modifier - 1e-4f, speed * 1.05f * modifier + 1e-4f);
-                Assert.InRange((float)Field(ai, "pepe"), 0.8f * modifier - 1e-4f, 1.05f * modifier + 1e-4f);
+                Assert.InRange((float)Field(ai, "maxSpeedModifier"), 0.8f * modifier - 1e-4f, 1.05f * modifier + 1e-4f);
             }
         }
         NoScriptThrew();
