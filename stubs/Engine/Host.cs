@@ -22,7 +22,6 @@ namespace UnityEngine
         }
 
         public static Dictionary<string, bool> RemoteBools { get; } = new Dictionary<string, bool>();
-        public static bool Started => Engine.Started;
         public static int ExceptionCount => Engine.ExceptionCount;
         public static IEnumerable<GameObject> SceneObjects => Engine.Objects.Where(g => !g.destroyed && !g.isAsset).ToArray();
 

@@ -183,7 +183,7 @@ namespace UnityEngine
         }
 
         // The plane of the box's upward face: the rotated axis pointing most upward. Its height at (x, z)
-        // is the plane's; inside tells whether (x, z) lies on the face.
+        // is the plane's; the result tells whether (x, z) lies on the face.
         static bool TopFace(BoxCollider b, float x, float z, float prevX, float prevZ, out float height, out float prevHeight, out Vector3 normal)
         {
             Geometry(b, out var c, out var r, out var h);

@@ -163,7 +163,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        Material shared;
+        Material _material;
         bool ownMaterial;
 
         public bool enabled { get; set; } = true;
@@ -175,14 +175,14 @@ namespace UnityEngine
             {
                 if (!ownMaterial)
                 {
-                    shared = shared is null ? new Material() : new Material(shared) { name = shared.name + " (Instance)" };
+                    _material = _material is null ? new Material() : new Material(_material) { name = _material.name + " (Instance)" };
                     ownMaterial = true;
                 }
-                return shared;
+                return _material;
             }
             set
             {
-                shared = value;
+                _material = value;
                 ownMaterial = true;
             }
         }

@@ -19,7 +19,7 @@ namespace UnityEngine
         public static float Acos(float f) { return MathF.Acos(f); }
         public static float Atan(float f) { return MathF.Atan(f); }
         public static float Sqrt(float f) { return MathF.Sqrt(f); }
-        // Math.Round rounds halves to even, as the engine does.
+        // MathF.Round rounds halves to even, as the engine does.
         public static int RoundToInt(float f) { return (int)MathF.Round(f); }
 
         public static float Clamp(float value, float min, float max)

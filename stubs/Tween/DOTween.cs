@@ -84,8 +84,7 @@ namespace DG.Tweening
                 OnFinish();
                 if (onComplete != null)
                 {
-                    TweenCallback callback = onComplete;
-                    Host.Guard("DOTween.OnComplete", () => callback());
+                    Host.Guard("DOTween.OnComplete", () => onComplete());
                 }
             }
         }
@@ -187,10 +186,7 @@ namespace DG.Tweening
         // Starts alongside the previously appended (or joined) item.
         public Sequence Join(Tween t)
         {
-            float start = _lastStart;
-            Insert(start, t);
-            _lastStart = start;
-            return this;
+            return Insert(_lastStart, t);
         }
 
         public Sequence AppendInterval(float interval)

@@ -22,8 +22,7 @@ namespace DG.Tweening
             float start = 0f;
             return new Tweener(target, duration, () => start = target.anchoredPosition.x, f =>
             {
-                Vector2 p = target.anchoredPosition;
-                target.anchoredPosition = new Vector2(start + (endValue - start) * f, p.y);
+                target.anchoredPosition = new Vector2(start + (endValue - start) * f, target.anchoredPosition.y);
             });
         }
 
@@ -50,16 +49,17 @@ namespace DG.Tweening
 
         private static Tweener To(UnityEngine.Object target, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration)
         {
-            Vector3 a = default(Vector3);
-            return new Tweener(target, duration, () => a = get(), f => set(new Vector3(
-                a.x + (end.x - a.x) * f, a.y + (end.y - a.y) * f, a.z + (end.z - a.z) * f)));
+            Vector3 start = default(Vector3);
+            return new Tweener(target, duration, () => start = get(), f => set(new Vector3(
+                start.x + (end.x - start.x) * f, start.y + (end.y - start.y) * f, start.z + (end.z - start.z) * f)));
         }
 
         private static Tweener To(UnityEngine.Object target, Func<Color> get, Action<Color> set, Color end, float duration)
         {
-            Color a = default(Color);
-            return new Tweener(target, duration, () => a = get(), f => set(new Color(
-                a.r + (end.r - a.r) * f, a.g + (end.g - a.g) * f, a.b + (end.b - a.b) * f, a.a + (end.a - a.a) * f)));
+            Color start = default(Color);
+            return new Tweener(target, duration, () => start = get(), f => set(new Color(
+                start.r + (end.r - start.r) * f, start.g + (end.g - start.g) * f, start.b + (end.b - start.b) * f,
+                start.a + (end.a - start.a) * f)));
         }
     }
 }
