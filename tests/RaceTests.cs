@@ -50,14 +50,14 @@ public class RaceTests : SceneTest
         Assert.Equal("1", Text(Hud + "DistanceCurrent"));
 
         Do("hold", "wait 2.5");
-        var player = GameScene.Player.transform.position;
-        Assert.True(player.z > 150);
+        var position = GameScene.Player.transform.position;
+        Assert.True(position.z > 150);
         Assert.InRange(PositionManager.Instance.PlayerPos, 2, 8);
         Assert.Equal(GameplayScreenManager.AddOrdinal(PositionManager.Instance.PlayerPos), Text(Hud + "Position"));
         Assert.Matches(@"^  1\d\d Mph$", Text(Hud + "Speed"));
         Assert.Equal("$4", Text(Hud + "TrickCoins"));
-        Assert.Equal(player.z, Find(Hud + "DistanceSlider").GetComponent<UnityEngine.UI.Slider>().value);
-        Assert.Equal(player + new Vector3(0, 7.4f, -15), GameScene.Camera.transform.position);
+        Assert.Equal(position.z, Find(Hud + "DistanceSlider").GetComponent<UnityEngine.UI.Slider>().value);
+        Assert.Equal(position + new Vector3(0, 7.4f, -15), GameScene.Camera.transform.position);
         NoScriptThrew();
     }
 

@@ -44,7 +44,7 @@ public class RewardTests : SceneTest
         Assert.True(Shown("OfflineRewardScreen"));
         CanvasController.Instance.TransitionToPrizeScreen();
         Assert.True(Shown("PrizeScreen"));
-        Assert.Equal("bike6", ((StoreItem)Field(Find("Canvas/PrizeScreen").GetComponent<UnlockedPopUp>(), "Item")).ID);
+        Assert.Equal("bike6", Find("Canvas/PrizeScreen").GetComponent<UnlockedPopUp>().Item.ID);
 
         Save.DailyRewardDay = 6;
         Save.DailyRewardLastClaim = DateTime.Now.AddDays(-1);
